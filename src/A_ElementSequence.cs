@@ -1,5 +1,6 @@
 using DG.Tweening;
 using EduUtils.Common;
+using EduUtils.GameUtil;
 using EduUtils.Events;
 using EduUtils.Visual;
 using UnityEngine;

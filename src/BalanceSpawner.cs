@@ -46,7 +46,8 @@ public class BalanceSpawner : MainGameScript
         // Starts one step to the left so that the first balance spawns at x = 0 (oldX + stepX).
         oldX = -stepX;
 
-        plateElementRandomizer = new Randomizer(referencePlateSequence.children, false);
+        // Child 0 of a plate is its highlight, so only the arrangements after it are drawn.
+        plateElementRandomizer = new Randomizer(1, referencePlateSequence.children.Length - 1, false);
 
         SpawnBalance();
     }

@@ -144,7 +144,7 @@ public class ElectricCarRace : MainGameScript
     {
         // Once the right panel is chosen, further clicks are ignored until Init resets
         // goodClickedTarget.
-        if(type == MouseEventType.MouseLeftClick && goodClickedTarget == null)
+        if(type == MouseEventType.CLICK && goodClickedTarget == null)
         {
             if(target.CurrentChildIndex == requiredCars - 1)
             {

@@ -72,7 +72,7 @@ public class EnvironmentallyFriendlyImagesGame : MainGameScript
 
     private void OnStuffClick(ObjectSequence target, MouseEventType type)
     {
-        if (type == MouseEventType.MouseLeftClick && canClick)
+        if (type == MouseEventType.CLICK && canClick)
         {
             // The friendly test relies on the index split set up in Start.
             if (target.CurrentChildIndex <= maxFriendlyIndex)

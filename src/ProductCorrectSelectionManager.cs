@@ -3,6 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using EduUtils.Common;
+using EduUtils.Events;
 using EduUtils.GameUtil;
 using EduUtils.Interface;
 using EduUtils.Sound;
@@ -83,7 +84,7 @@ public class ProductCorrectSelectionManager : MainGameScript {
 	{
 		// Check if its the mouse release to see if the product inside any other bowl
 
-		if (type == MouseEventType.RELEASE && canClick) {
+		if (type == MouseEventType.UP && canClick) {
 
 			if (currentProduct == null || lastTarget == target)
 				return;

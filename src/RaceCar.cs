@@ -88,7 +88,7 @@ public class RaceCar : ObjectSequence
 
     void OnCarClick(GameObject target, MouseEventType type)
     {
-        if(type == MouseEventType.MouseLeftClick && !onceClicked)
+        if(type == MouseEventType.CLICK && !onceClicked)
         {
             // Each car reacts to only its first click.
             onceClicked = true;

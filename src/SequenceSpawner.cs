@@ -169,7 +169,7 @@ public class SequenceSpawner : MainGameScript {
 
 	private void SequenceSpawner_MouseEvent(ObjectSequence target, MouseEventType type)
 	{
-		if (type == MouseEventType.RELEASE && canClick) {
+		if (type == MouseEventType.UP && canClick) {
 			
 			// Child 0 marks the good element, as set when spawning.
 			if (target.CurrentChildIndex == 0) {

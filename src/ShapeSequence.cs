@@ -67,7 +67,7 @@ public class ShapeSequence : ObjectSequence
 
     void OnShapeClick(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.ON_CLICK)
+        if (type == MouseEventType.CLICK)
         {
             // Raises the event at most once per piece, however many clicks arrive.
             if (onceClicked)

@@ -97,7 +97,7 @@ public class StuffManager : MainGameScript {
 	{
 		// Replays the prompt only when it is not already playing, so repeated taps do not stack
 		// the voice.
-		if (type == MouseEventType.RELEASE && canClick && !sManager.IsPlaying (sManager.getLayerByName ("VOICE").getSoundByName (clickableStuffs [0].CurrentChild.name))) {
+		if (type == MouseEventType.UP && canClick && !sManager.IsPlaying (sManager.getLayerByName ("VOICE").getSoundByName (clickableStuffs [0].CurrentChild.name))) {
 			sManager.Play (sManager.getLayerByName ("VOICE").getSoundByName (clickableStuffs [0].CurrentChild.name));
 		}
 	}

@@ -77,7 +77,7 @@ public class TableShapesGame : MainGameScript
 
     void DoRelisten(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.ON_CLICK)
+        if (type == MouseEventType.CLICK)
         {
 
             if (roundLocked || isPlaying)

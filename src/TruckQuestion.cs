@@ -63,7 +63,7 @@ public class TruckQuestion : MainGameScript
 
     void CardClick(ObjectSequence target, MouseEventType type)
     {
-        if (type == MouseEventType.ON_CLICK && canClick)
+        if (type == MouseEventType.CLICK && canClick)
         {
             // Only the object name decides correctness; renaming "good" in the scene breaks
             // scoring.
@@ -104,7 +104,7 @@ public class TruckQuestion : MainGameScript
 
     void playSound(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.ON_CLICK && canClick)
+        if (type == MouseEventType.CLICK && canClick)
         {
             if (currentSound != null)
                 currentSound.Stop();

@@ -29,3 +29,17 @@ namespace EduUtils.Events
 		
 	}
 }
+
+namespace EduUtils.Events
+{
+	/// <summary>
+	/// Raises MouseEvent with its own GameObject for every mouse event on its collider.
+	/// </summary>
+	public class MouseEventSystem : GenericMouseEvent<GameObject>
+	{
+		protected override GameObject Target
+		{
+			get { return gameObject; }
+		}
+	}
+}

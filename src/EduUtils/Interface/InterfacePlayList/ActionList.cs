@@ -36,3 +36,36 @@ namespace EduUtils.Interface.InterfacePlayList
         IElement parse(InterfaceAction action);
     }
 }
+
+namespace EduUtils.Interface.InterfacePlayList
+{
+	/// <summary>
+	/// The playlist of a chapter. currentChapterIndex is zero-based and picks currentChapter.
+	/// </summary>
+	public class ActionList
+	{
+		public static int currentChapterIndex;
+
+		private static System.Collections.Generic.Dictionary<int, ActionList> chapters = new System.Collections.Generic.Dictionary<int, ActionList>();
+
+		public int currentActionIndex;
+
+		public static ActionList currentChapter
+		{
+			get
+			{
+				if (!chapters.ContainsKey(currentChapterIndex))
+					chapters[currentChapterIndex] = new ActionList();
+				return chapters[currentChapterIndex];
+			}
+		}
+
+		/// <summary>
+		/// The chapter plays again from its first action.
+		/// </summary>
+		public void Reset()
+		{
+			currentActionIndex = 0;
+		}
+	}
+}
