@@ -39,7 +39,8 @@ public abstract class GameTest : IDisposable
 
     protected void AssertWon()
     {
-        Assert.DoesNotContain(host.Lines, line => line.StartsWith("ERROR"));
+        var errors = string.Join("\n", host.Lines.Where(line => line.StartsWith("ERROR")));
+        if (errors.Length > 0) Assert.Fail(errors);
         Assert.True(Over("Win"), string.Join("\n", host.Lines.TakeLast(15)));
         Assert.False(Over("Lose"));
     }

@@ -122,8 +122,9 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
-            var found = new List<T>();
-            Collect(this, includeInactive, found);
+            // Activity is counted below the object searched, so that a prefab or a hidden object answers too.
+            var found = new List<T>(components.OfType<T>());
+            foreach (var child in transform.children) Collect(child.gameObject, includeInactive, found);
             return found.ToArray();
         }
 
