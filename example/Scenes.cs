@@ -62,7 +62,7 @@ public static partial class Scenes
         var main = Obj("mainInterface");
         main.AddComponent<MainInterface>().buyBox = Sprite("buyBox", main, 0, -3);
         main.GetComponent<MainInterface>().buyBox.SetActive(false);
-        Obj("ui").AddComponent<RoboLisaUI_Controller>().handCursor = hand;
+        Obj("ui", null, 0, 4).AddComponent<RoboLisaUI_Controller>().handCursor = hand;
     }
 
     static void Chapter()
