@@ -9,7 +9,7 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public enum Ease { Unset = 0, Linear = 1, InSine = 2, OutQuad = 6, OutExpo = 18, InOutExpo = 19, OutElastic = 27 }
+    public enum Ease { Linear = 1, InSine = 2, OutQuad = 6, OutExpo = 18, InOutExpo = 19, OutElastic = 27 }
 
     public enum PathType { Linear = 0 }
 

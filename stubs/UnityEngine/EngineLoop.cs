@@ -146,7 +146,7 @@ namespace UnityEngine
                         return;
                     }
                     var current = top.Current;
-                    if (current is IEnumerator nested && !(current is CustomYieldInstruction))
+                    if (current is IEnumerator nested)
                     {
                         co.stack.Push(nested);
                         continue;
