@@ -197,4 +197,28 @@ public class GameRulesTests : GameTest
         Click(Find("relisten"));
         Assert.Equal(plays + 1, host.Lines.Count(l => l.StartsWith("Playing sound: ") && !l.EndsWith("good") && !l.EndsWith("bad")));
     }
+
+    [Fact]
+    public void TheLastLifeEndsTheGameAsALoss()
+    {
+        Load("EmotionsGame");
+        var game = One<EmotionsGame>();
+        Wait(1);
+        var face = game.charSequence.CurrentChild.GetComponent<ObjectSequence>().CurrentChild.name;
+        foreach (var wrong in game.emotions.Where(b => b.CurrentChild.name != face)) Click(wrong);
+        Assert.True(Over("Lose"));
+
+        Load("AppleBoxMain");
+        var apples = One<AppleBoxMain>();
+        WaitUntil(() => apples.canClick);
+        int wanted = int.Parse(apples.appleBox.countNumberSequence.CurrentChild.name);
+        for (int i = 0; i < 3; i++)
+        {
+            if (apples.appleBox.currentCount + 1 == wanted) Click(apples.appleBox.apples.First(a => a.activeSelf));
+            else Click(Find("appleButton"));
+            Click(Find("next"));
+        }
+        Assert.Equal(2, host.Lines.Count(line => line == "Game over: Lose"));
+        Assert.False(Over("Win"));
+    }
 }
