@@ -70,7 +70,7 @@ public static partial class Scenes
         Seq<RoboLisa_Indicator>("indicator", null, 0, 3, "chapter1", "chapter2", "chapter3", "chapter4");
     }
 
-    // ---- issue: the first seven games
+    // ---- the games
 
     static void AnatomyGame()
     {

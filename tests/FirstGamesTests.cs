@@ -26,10 +26,7 @@ public class FirstGamesTests : GameTest
         AssertWon();
         Assert.Equal(2, Lifes());
     }
-}
 
-public class FirstGamesMoreTests : GameTest
-{
     [Fact]
     public void EmotionsGame_TheFacesEmotionWinsAndAWrongButtonGreysAndCostsOneLifePerRound()
     {

@@ -57,7 +57,7 @@ public class MovingGamesTests : GameTest
         AssertWon();
     }
 
-    static bool Over(SequenceProductController product, Bowl bowl, float margin)
+    static bool Above(SequenceProductController product, Bowl bowl, float margin)
     {
         float x = product.transform.position.x;
         return x >= bowl.limits[0] + margin && x <= bowl.limits[1] - margin;
@@ -75,13 +75,13 @@ public class MovingGamesTests : GameTest
             var bowl = game.clickableBowls[current.CurrentChildIndex];
             if (product == 0)
             {
-                WaitUntil(() => !Over(current, bowl, -0.5f));
+                WaitUntil(() => !Above(current, bowl, -0.5f));
                 Click(bowl);
                 Assert.Equal(2, Lifes());
             }
             else
             {
-                WaitUntil(() => Over(current, bowl, 0.4f));
+                WaitUntil(() => Above(current, bowl, 0.4f));
                 Click(bowl);
                 Assert.Contains("Good!", host.Lines);
                 Assert.Equal(2, Lifes());
