@@ -127,8 +127,8 @@ public class A_ElementGame : MainGameScript {
 		// Compares against spawnedSequence, so only the newest capsule group is judged.
 		if (target.CurrentChildIndex == spawnedSequence.correctIndex) {
 			goodFXSoundclip.Play();
-			// The splash effect is chosen by the first ObjectSequence's current child index.
-			Instantiate (splashEffects[spawnedSequence.GetComponentsInChildren<ObjectSequence>()[0].CurrentChildIndex], target.transform.position, transform.rotation);
+			// The splash effect is chosen by the clicked capsule's first ObjectSequence, its colour.
+			Instantiate (splashEffects[target.transform.parent.GetComponentsInChildren<ObjectSequence>()[0].CurrentChildIndex], target.transform.position, transform.rotation);
 			target.transform.parent.gameObject.SetActive(false);
 			asked++;
 		}else{

@@ -78,8 +78,8 @@ public class BalanceSpawner : MainGameScript
             }
         }
 
-        // Each plate gets between 1 and childCount items. When both draws match, neither plate
-        // holds fewer items, so no answer is correct.
+        // Each plate gets between 1 and childCount items. The randomizer does not repeat a draw,
+        // so one plate always holds fewer items.
         Randomizer activateChildrenRand = new Randomizer(1, spawnedBalance.plates[0].CurrentChild.transform.childCount, false);
         for(int i = 0; i < spawnedBalance.plates.Length; i++)
         {
@@ -98,11 +98,13 @@ public class BalanceSpawner : MainGameScript
         oldX = spawnedBalance.transform.position.x;
 
         // The old balance is destroyed only after the camera has arrived. Any other Balance found
-        // is removed, so only one balance may exist besides the new one.
+        // is removed, so only one balance may exist besides the new one; the first has none.
         camTransform.DOMoveX(spawnedBalance.transform.position.x, 1.0f).SetEase(Ease.OutExpo).OnComplete(() => {
-            Destroy((from x in FindObjectsOfType<Balance>()
+            Balance oldBalance = (from x in FindObjectsOfType<Balance>()
                 where x.gameObject != spawnedBalance.gameObject
-                select x).FirstOrDefault().gameObject);
+                select x).FirstOrDefault();
+            if (oldBalance != null)
+                Destroy(oldBalance.gameObject);
         });;
     }
 
@@ -141,13 +143,13 @@ public class BalanceSpawner : MainGameScript
     }
 
     /// <summary>
-    /// With asked starting at 0 and toAsk = 3, three more balances spawn after the first, so four
-    /// questions are played in all.
+    /// asked counts the balances answered, so toAsk = 3 plays three questions in all.
     /// </summary>
     private IEnumerator WaitForBalanceEffect()
     {
         yield return new WaitForSeconds(awaitDelay);
 
+        asked++;
         if (asked >= toAsk)
         {
             Debug.Log("END GAME GOOD!");
@@ -155,7 +157,6 @@ public class BalanceSpawner : MainGameScript
             yield break;
         }
 
-        asked++;
         SpawnBalance();
     }
 }

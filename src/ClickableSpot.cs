@@ -32,8 +32,8 @@ public class ClickableSpot : Spot
     {
         this.transform.DOKill();
 
-        // The handler is added again on every DoProccess call, so one click raises the handler
-        // once per earlier call.
+        // Removing first keeps one handler however often DoProccess is called.
+        colorSequence.gameObject.GetOrAddComponent<SequenceMouseEvent>().MouseEvent -= ClickableSpot_MouseEvent;
         colorSequence.gameObject.GetOrAddComponent<SequenceMouseEvent>().MouseEvent += ClickableSpot_MouseEvent;
 
         // Each call toggles the position. isOnScreen changes only when the tween completes, so a

@@ -127,7 +127,7 @@ public class ColorCombination : MainGameScript
 
             if (spot.GetType() == typeof(VisualSpot))
             {
-                spot.setCurrentChildIndex(0);
+                spot.setCurrentChildIndex(figureRandomnes.randomRule.getLastBlock());
                 spot.colorSequence.setCurrentChildIndex(definitionArr[i]);
 
                 this.sp_arrows[i] = Instantiate(this.arrows[i]);
@@ -145,18 +145,18 @@ public class ColorCombination : MainGameScript
 
                 if (i == masterIndex)
                 {
-                    spot.setCurrentChildIndex(0);
+                    spot.setCurrentChildIndex(figureRandomnes.randomRule.getLastBlock());
                     spot.colorSequence.setCurrentChildIndex(currentCombinationDefinition.resultIndex);
                 }
                 else
                 {
-                    spot.setCurrentChildIndex(0);
+                    spot.setCurrentChildIndex(figureRandomnes.randomRule.getLastBlock());
                     spot.colorSequence.setCurrentChildIndex(sideElementsRandomizer.getRandom(false));
                 }
 
                 ClickableSpot cs = spot as ClickableSpot;
-                // The subscription is added every round without being removed, so older rounds'
-                // handlers stack up.
+                // Removing first keeps one subscription however many rounds are played.
+                cs.OnClickableSpotClick -= ClickableSpot_OnClickableSpotClick;
                 cs.OnClickableSpotClick += ClickableSpot_OnClickableSpotClick;
             }
 
@@ -249,14 +249,14 @@ public class ColorCombination : MainGameScript
         // The muffin slides to 12.67 before the game ends or the next round starts.
         yield return muffin.transform.DOMoveX(12.67f, 0.5f).WaitForCompletion();
 
-        // asked is checked before it is incremented, so toAsk = 3 plays four combinations in all.
+        // asked counts the combinations answered, so toAsk = 3 plays three combinations in all.
+        asked++;
         if (asked >= toAsk)
         {
             Debug.Log("END GAME GOOD!");
             die (1);
             yield break;
         }
-        asked++;
         SpawnRandomCombination();
     }
 }

@@ -199,10 +199,11 @@ public class ComplementaryClothesColorGame : MainGameScript {
 
 				target.gameObject.AddComponent<_2dxFX_GrayScale>();
 
-				// Killing the hover tween and snapping to def_Y leaves a greyed shape at rest,
-				// because the enter and exit handlers ignore greyed shapes.
+				// Killing the hover tween, snapping to def_Y and raising the sort order back leaves a
+				// greyed shape at rest, because the enter and exit handlers ignore greyed shapes.
 				target.transform.DOKill();
 				target.transform.DOMoveY(target.def_Y , 0);
+				target.GetComponent<SpriteRenderer>().sortingOrder++;
 			}
 		}
 		

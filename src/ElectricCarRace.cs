@@ -95,8 +95,8 @@ public class ElectricCarRace : MainGameScript
         // shows k+1 cars.
         requiredCars = maxInactiveCars - carsReady + 1;
 
-        // The int Range excludes its upper bound, so the last panel is never the correct one.
-        var rnd = UnityEngine.Random.Range(0, carPanels.Length - 1);
+        // The int Range excludes its upper bound, so any panel can be the correct one.
+        var rnd = UnityEngine.Random.Range(0, carPanels.Length);
         carPanels[rnd].setCurrentChildIndex(requiredCars - 1);
 
         var panelRandomnes = new Randomizer(carPanels[0].children, false);
@@ -120,8 +120,9 @@ public class ElectricCarRace : MainGameScript
                     obj.setRandomCurrentChildIndex();
                 }
             }
-            // GetOrAdd avoids a second component on later rounds; the handler is still added again
-            // each round.
+            // GetOrAdd avoids a second component on later rounds, and removing the handler first
+            // avoids a second subscription.
+            carPanels[i].gameObject.GetOrAddComponent<SequenceMouseEvent>().MouseEvent -= OnPanelClick;
             carPanels[i].gameObject.GetOrAddComponent<SequenceMouseEvent>().MouseEvent += OnPanelClick;
 
             var spriteRendered = carPanels[i].CurrentChild.GetComponentsInChildren<SpriteRenderer>();

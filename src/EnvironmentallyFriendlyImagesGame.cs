@@ -159,9 +159,8 @@ public class EnvironmentallyFriendlyImagesGame : MainGameScript
             return;
         }
 
-        // The int Range excludes its upper bound, so the last sequence never gets the friendly
-        // picture.
-        var rnd = UnityEngine.Random.Range(0, stuffSequences.Length - 1);
+        // The int Range excludes its upper bound, so any sequence can get the friendly picture.
+        var rnd = UnityEngine.Random.Range(0, stuffSequences.Length);
         stuffSequences[rnd].setCurrentChildIndex(friendlyStuffRandomnes.getRandom(false));
 
         // Tweens with id "MOVE" are indexed in step with stuffSequences, so there must be at least

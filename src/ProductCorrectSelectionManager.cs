@@ -128,7 +128,7 @@ public class ProductCorrectSelectionManager : MainGameScript {
 
 				Debug.Log ("Good target but bad position!");
 
-				TakeLife (target, true);
+				TakeLife (target, false);
 		}
 	}
 

@@ -251,15 +251,14 @@ public class SpoiltStuffGame : MainGameScript {
 
 	private void SpoiltObjectsGame_ParticleSystemDone (ParticleSystemEvent target)
 	{
-		// asked is checked before it is raised, so toAsk 3 plays four rounds in total: the first
-		// plus three more.
+		// asked counts the rounds answered, so toAsk 3 plays three rounds in total.
+		this.asked++;
 		if(this.asked >= this.toAsk)
 		{
 			Debug.Log("END");
 			this.die(1);
 			return;
 		}
-		this.asked++;
 		this.SpawnStuff();
 	}
 

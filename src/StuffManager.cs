@@ -233,9 +233,8 @@ public class StuffManager : MainGameScript {
 
 		var currentIndex = currentGroupsIndexes [groupIndex];
 
-		// The integer Range excludes its upper bound, so with 4 sequences this picks 0 to 2 and
-		// the last sequence never gets the odd element.
-		var randomBad = UnityEngine.Random.Range(0, clickableStuffs.Length - 1);
+		// The integer Range excludes its upper bound, so with 4 sequences this picks 0 to 3.
+		var randomBad = UnityEngine.Random.Range(0, clickableStuffs.Length);
 
 		var i = 0;
 

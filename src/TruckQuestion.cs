@@ -133,10 +133,10 @@ public class TruckQuestion : MainGameScript
         }
         else
         {
-            cards[0].setCurrentChildIndex(0);
-            cards[0].GetCurrentSavedComponent<ObjectSequence>().setCurrentChildIndex(badRandom.getRandom(false));
-            cards[1].setCurrentChildIndex(1);
-            cards[1].GetCurrentSavedComponent<ObjectSequence>().setCurrentChildIndex(goodRandom.getRandom(false));
+            cards[0].setCurrentChildIndex(1);
+            cards[0].GetCurrentSavedComponent<ObjectSequence>().setCurrentChildIndex(goodRandom.getRandom(false));
+            cards[1].setCurrentChildIndex(0);
+            cards[1].GetCurrentSavedComponent<ObjectSequence>().setCurrentChildIndex(badRandom.getRandom(false));
         }
 
         StartCoroutine(DoAskQuestion());

@@ -106,7 +106,7 @@ public class FirstGamesTests : GameTest
     public void BalanceSpawner_ThePlateWithFewerItemsWinsAndTheSameWrongPlateCostsOnce()
     {
         Load("BalanceSpawner");
-        for (int round = 0; round < 3; round++)
+        for (int round = 0; round < One<BalanceSpawner>().toAsk; round++)
         {
             Wait(1.2f);
             var balance = All<Balance>().OrderBy(b => b.transform.position.x).Last();
@@ -121,9 +121,7 @@ public class FirstGamesTests : GameTest
             Click(plates[0]);
             Wait(2.5f);
         }
-        // The first balance finds no old balance to remove after the camera move: one error, as in the scripts.
-        Assert.Single(host.Lines, line => line.StartsWith("ERROR System.NullReferenceException"));
-        Assert.True(Over("Win"));
+        AssertWon();
     }
 
     [Fact]

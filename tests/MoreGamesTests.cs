@@ -36,7 +36,7 @@ public class MoreGamesTests : GameTest
     {
         Load("ColorCombination");
         var game = One<ColorCombination>();
-        for (int round = 0; round < 3; round++)
+        for (int round = 0; round < game.toAsk; round++)
         {
             Wait(1.2f);
             var sources = new[] { game.spots[0].colorSequence.CurrentChildIndex, game.spots[1].colorSequence.CurrentChildIndex };
@@ -110,7 +110,7 @@ public class MoreGamesTests : GameTest
         Load("SpoiltStuffGame");
         var game = One<SpoiltStuffGame>();
         var words = game.spoiltStuffDefinition.SelectMany(d => d.stuff).ToList();
-        for (int round = 0; round < 3; round++)
+        for (int round = 0; round < game.toAsk; round++)
         {
             Wait(4);
             var heard = host.Lines.Where(l => l.StartsWith("Playing sound: ") && words.Contains(l.Substring(15))).Select(l => l.Substring(15)).TakeLast(3).ToList();

@@ -64,7 +64,7 @@ public class MovingGamesTests : GameTest
     }
 
     [Fact]
-    public void ProductCorrectSelectionManager_ReleasingOnTheBowlUnderTheProductDropsItIn()
+    public void ProductCorrectSelectionManager_ReleasingOnTheBowlUnderTheProductDropsItInAndAMissedBowlCostsOnce()
     {
         Load("ProductCorrectSelectionManager");
         var game = One<ProductCorrectSelectionManager>();
@@ -78,13 +78,16 @@ public class MovingGamesTests : GameTest
                 WaitUntil(() => !Above(current, bowl, -0.5f));
                 Click(bowl);
                 Assert.Equal(2, Lifes());
+                Click(game.clickableBowls.First(b => b != bowl));
+                Click(bowl);
+                Assert.Equal(1, Lifes());
             }
             else
             {
                 WaitUntil(() => Above(current, bowl, 0.4f));
                 Click(bowl);
                 Assert.Contains("Good!", host.Lines);
-                Assert.Equal(2, Lifes());
+                Assert.Equal(1, Lifes());
             }
         }
         WaitUntil(() => Over("Win"), 5);

@@ -166,6 +166,25 @@ public class GameRulesTests : GameTest
     }
 
     [Fact]
+    public void TheAnswerCanStandInEveryPlace()
+    {
+        var friendlyPlaces = new List<int>();
+        var firstCards = new List<string>();
+        for (int seed = 0; seed < 8; seed++)
+        {
+            Random.InitState(seed);
+            Load("EnvironmentallyFriendlyImagesGame");
+            friendlyPlaces.Add(System.Array.FindIndex(One<EnvironmentallyFriendlyImagesGame>().stuffSequences, s => s.CurrentChild.name.EndsWith("good")));
+            Load("TruckGame");
+            var quiz = One<TruckGame>().tQuestion;
+            WaitUntil(() => quiz.gameObject.activeSelf, 40);
+            firstCards.Add(quiz.cards[0].CurrentChild.name);
+        }
+        Assert.Equal(new[] { 0, 1, 2, 3 }, friendlyPlaces.Distinct().OrderBy(i => i));
+        Assert.Equal(new[] { "bad", "good" }, firstCards.Distinct().OrderBy(n => n));
+    }
+
+    [Fact]
     public void Hover_ShowsAGroupsBorderAndAButtonsHighlight()
     {
         Load("StuffCountGame");
