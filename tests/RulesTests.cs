@@ -189,6 +189,7 @@ public class GameRulesTests : GameTest
     {
         Load("StuffCountGame");
         var group = One<StuffCountGame>().groups[0];
+        host.Hover(One<StuffCountGame>().groups[1].gameObject);
         WaitUntil(() => group.Ready && group.transform.localScale.x > 0.99f);
         host.Hover(group.gameObject);
         Assert.True(group.groupBorder.activeSelf);
