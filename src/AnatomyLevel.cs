@@ -41,7 +41,7 @@ public class AnatomyLevel : MonoBehaviour {
 
 		// Questions draw random indices into buttons, so buttons, anatomyPart and sounds must line
 		// up index for index.
-		partRandom = new Randomizer ((Array)buttons, false);
+		partRandom = new Randomizer (buttons, false);
 		soundClips = SoundManager.getInstance ().addSounds (sounds, "VOICE");
 
 		foreach (GameObject target in buttons) {

@@ -43,8 +43,7 @@ public class Balance : MonoBehaviour
     {
 	    foreach(ObjectSequence s in plates)
         {
-            GameObject go = s.gameObject;
-            go.AddComponent<SequenceMouseEvent>().MouseEvent += Balance_MouseEvent;
+            s.gameObject.AddComponent<SequenceMouseEvent>().MouseEvent += Balance_MouseEvent;
         }
 	}
 

@@ -54,7 +54,7 @@ public class BalanceSpawner : MainGameScript
 
     private void SpawnBalance()
     {
-        spawnedBalance = (Balance) Instantiate(balancePrefab, new Vector3(oldX+stepX, spawnY, 0), Quaternion.identity);
+        spawnedBalance = Instantiate(balancePrefab, new Vector3(oldX+stepX, spawnY, 0), Quaternion.identity);
         spawnedBalance.OnPlateClickEvent += SpawnedBalance_OnPlateClickEvent;
 
 

@@ -166,7 +166,7 @@ public class ColorCombination : MainGameScript
         if (this.questionMark != null)
             Destroy(this.questionMark.gameObject);
 
-        this.questionMark = (GameObject)Instantiate(questionMarkPrefab);
+        this.questionMark = Instantiate(questionMarkPrefab);
 
         clickedShapes = new List<GameObject>();
 

@@ -155,7 +155,7 @@ public class ElectricCarRace : MainGameScript
                 // Records the colours of the chosen panel's cars so DoProccess can give them to
                 // the missing cars.
                 foreach(var seq in seqs)
-                    clickedCarSequence.Add((int)seq.CurrentChildIndex);
+                    clickedCarSequence.Add(seq.CurrentChildIndex);
                 foreach (int index in clickedCarSequence)
                     Debug.Log(index);
                 goodClickedTarget = target;

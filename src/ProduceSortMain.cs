@@ -115,8 +115,7 @@ public class ProduceSortMain : MainGameScript {
             // unknown box never matches a valid index.
             if (this.spawner.SpawnedProduce.CurrentChildIndex == Array.IndexOf<ProduceBox>(this.boxes, target)) { //completat bine
                 clickFXSoundclip.Play();
-                Transform[] transformPoints = target.atachedPathPoints;
-                Vector3[] points = toVector3(transformPoints);
+                Vector3[] points = toVector3(target.atachedPathPoints);
                 this.spawner.SpawnedProduce.DoPath(points, 1, true);
                 // The timer is stopped so the wait-time respawn cannot replace the produce while
                 // it travels into the box.

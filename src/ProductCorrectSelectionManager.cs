@@ -218,7 +218,7 @@ public class ProductCorrectSelectionManager : MainGameScript {
 		
 		var spawnPosition = new Vector3 (0, SPAWN_Y, 0);
 		
-		currentProduct = Instantiate (sequenceProductPrefab, spawnPosition, Quaternion.identity) as SequenceProductController;
+		currentProduct = Instantiate (sequenceProductPrefab, spawnPosition, Quaternion.identity);
 
 		//		Take a random index from randomizer
 

@@ -111,7 +111,7 @@ public class SequenceSpawner : MainGameScript {
 
 		var targetX = UnityEngine.Random.value < 0.5f ? xOffset * -1 : xOffset;
 
-		spawnedSequence = Instantiate (sequencePrefab, new Vector3 (targetX, this.currentY + stepY, 0), Quaternion.identity) as GameObject;
+		spawnedSequence = Instantiate (sequencePrefab, new Vector3 (targetX, this.currentY + stepY, 0), Quaternion.identity);
 
 		CameraController.Instance.Move (spawnedSequence.transform.position);
 

@@ -152,10 +152,10 @@ public class SpoiltStuffGame : MainGameScript {
 					
 					GameObject.Destroy(this.clonedStuff.gameObject);
 					
-					this.spawnedStuff.transform.DOMoveX((float)0f , 0.5f).SetEase(Ease.OutExpo);
+					this.spawnedStuff.transform.DOMoveX(0f , 0.5f).SetEase(Ease.OutExpo);
 				}
 				
-				this.spawnedStuff.transform.DOScale((float)0.5f , 0.5f);
+				this.spawnedStuff.transform.DOScale(0.5f , 0.5f);
 
 				this.spawnedStuff.CurrentChild.GetComponent<SpriteRenderer>().DOFade(0 , 0.75f).SetDelay(2.5f).OnComplete(delegate ()
 					{

@@ -96,7 +96,7 @@ public class SyllableCount : MainGameScript
         if (spawnedStuffSequence != null)
             Destroy(spawnedStuffSequence.gameObject);
 
-        spawnedStuffSequence = (ObjectSequence)Instantiate(stuffSequencePrefab, new Vector3(0, spawn_Y, 0), this.transform.rotation);
+        spawnedStuffSequence = Instantiate(stuffSequencePrefab, new Vector3(0, spawn_Y, 0), this.transform.rotation);
         // Clicks become possible only once the word has landed. canClick is never cleared here, so
         // after a correct round it stays false until this tween completes.
         spawnedStuffSequence.transform.DOMoveY(screen_Y, moveDuration).SetEase(moveType).OnComplete(() => canClick = true);
@@ -138,7 +138,7 @@ public class SyllableCount : MainGameScript
 
                 goodFXSoundclip.Play();
                 spawnedStuffSequence.CurrentChild.gameObject.SetActive(false);
-                ObjectSequence lineSequence = (ObjectSequence) Instantiate(lineSequencePrefab, spawnedStuffSequence.transform.position, Quaternion.identity);
+                ObjectSequence lineSequence = Instantiate(lineSequencePrefab, spawnedStuffSequence.transform.position, Quaternion.identity);
                 lineSequence.setCurrentChildIndex(target.CurrentChildIndex);
                 lineSequence.transform.SetParent(spawnedStuffSequence.transform);
 
