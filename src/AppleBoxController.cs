@@ -123,20 +123,20 @@ public class AppleBoxController : MonoBehaviour {
 
         this.countNumberSequence.setCurrentChildIndex(this.numberRandom.getRandom());
         int askedNumber = int.Parse(this.countNumberSequence.CurrentChild.name);
-        int risposta;
+        int startCount;
         // The starting count is redrawn until it differs from the label, so every round needs at
         // least one change; with Range(1, n-1) the top index is excluded, e.g. 10 marbles gives 1
         // to 8.
         do {
-            risposta = UnityEngine.Random.Range(1, this.apples.Length - 1);
-        } while (risposta == askedNumber);
+            startCount = UnityEngine.Random.Range(1, this.apples.Length - 1);
+        } while (startCount == askedNumber);
 
-        Debug.Log(risposta);
+        Debug.Log(startCount);
         Debug.Log("Numar pe cutie:" + askedNumber);
         // Shuffling first makes the shown marbles a random subset rather than always the same
         // ones.
         ArrayUtils.randomize(ref this.apples);
-        for (int i = 0; i < risposta; i++) {
+        for (int i = 0; i < startCount; i++) {
             this.apples[i].SetActive(true);
         }
         // Snaps back to the start position before sliding to x 0, so each round enters the same

@@ -79,14 +79,14 @@ public class ClickableStuffGroup : MonoBehaviour {
 				groupElements[i].setCurrentChildIndex(childIndex);
 			}
 		} else {
-			Randomizer gson = new Randomizer (1, groupElements.Length);
+			Randomizer countRandomizer = new Randomizer (1, groupElements.Length);
 
-			gson.randomRule.addBlock (blockedIndex);
-			gson.getRandom ();
+			countRandomizer.randomRule.addBlock (blockedIndex);
+			countRandomizer.getRandom ();
 
 			// Uses the value just drawn; e.g. with blockedIndex 4 the wrong group never shows 4
 			// items.
-			for (int i = 0; i < gson.randomRule.getLastBlock(); i++) {
+			for (int i = 0; i < countRandomizer.randomRule.getLastBlock(); i++) {
 				groupElements [i].gameObject.SetActive (true);
 				groupElements[i].setCurrentChildIndex(childIndex);
 			}

@@ -61,7 +61,7 @@ public class ColorCombination : MainGameScript
     private GameObject clickedTarget;
     private GameObject questionMark;
 
-    private GameObject[] sp_arrows;
+    private GameObject[] spawnedArrows;
     private Vector3[] spotsInitialPositions;
 
 	/// <summary>
@@ -114,7 +114,7 @@ public class ColorCombination : MainGameScript
         Randomizer sideElementsRandomizer = new Randomizer(spots[0].colorSequence.children, false);
         sideElementsRandomizer.randomRule.addBlock(currentCombinationDefinition.resultIndex);
 
-        this.sp_arrows = new GameObject[this.arrows.Length];
+        this.spawnedArrows = new GameObject[this.arrows.Length];
 
         // VisualSpot entries take definitionArr[i], so they must sit at indices 0 and 1 of spots.
         for (int i = 0; i < spots.Length; i++)
@@ -130,9 +130,9 @@ public class ColorCombination : MainGameScript
                 spot.setCurrentChildIndex(figureRandomnes.randomRule.getLastBlock());
                 spot.colorSequence.setCurrentChildIndex(definitionArr[i]);
 
-                this.sp_arrows[i] = Instantiate(this.arrows[i]);
-                this.sp_arrows[i].transform.SetParent(spot.transform);
-                this.sp_arrows[i].transform.localPosition = Vector3.zero;
+                this.spawnedArrows[i] = Instantiate(this.arrows[i]);
+                this.spawnedArrows[i].transform.SetParent(spot.transform);
+                this.spawnedArrows[i].transform.localPosition = Vector3.zero;
             }
             else
             {
@@ -242,7 +242,7 @@ public class ColorCombination : MainGameScript
         foreach (Spot s in spots)
             s.DoProccess();
 
-        foreach (GameObject go in this.sp_arrows)
+        foreach (GameObject go in this.spawnedArrows)
             Destroy(go.gameObject);
 
         yield return new WaitForSeconds(0.5f);

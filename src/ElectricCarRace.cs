@@ -96,8 +96,8 @@ public class ElectricCarRace : MainGameScript
         requiredCars = maxInactiveCars - carsReady + 1;
 
         // The int Range excludes its upper bound, so any panel can be the correct one.
-        var rnd = UnityEngine.Random.Range(0, carPanels.Length);
-        carPanels[rnd].setCurrentChildIndex(requiredCars - 1);
+        var goodPanelIndex = UnityEngine.Random.Range(0, carPanels.Length);
+        carPanels[goodPanelIndex].setCurrentChildIndex(requiredCars - 1);
 
         var panelRandomnes = new Randomizer(carPanels[0].children, false);
         // Blocking the correct index keeps the other panels from also showing the right answer.
@@ -105,7 +105,7 @@ public class ElectricCarRace : MainGameScript
 
         for (int i = 0; i < carPanels.Length; i++)
         {
-            if (i != rnd)
+            if (i != goodPanelIndex)
                 carPanels[i].setCurrentChildIndex(panelRandomnes.getRandom(false));
 
             var objectSequences = carPanels[i].CurrentChild.GetComponentsInChildren<ObjectSequence>();
@@ -125,8 +125,8 @@ public class ElectricCarRace : MainGameScript
             carPanels[i].gameObject.GetOrAddComponent<SequenceMouseEvent>().MouseEvent -= OnPanelClick;
             carPanels[i].gameObject.GetOrAddComponent<SequenceMouseEvent>().MouseEvent += OnPanelClick;
 
-            var spriteRendered = carPanels[i].CurrentChild.GetComponentsInChildren<SpriteRenderer>();
-            foreach(var sprite in spriteRendered)
+            var spriteRenderers = carPanels[i].CurrentChild.GetComponentsInChildren<SpriteRenderer>();
+            foreach(var sprite in spriteRenderers)
             {
                 var col     = sprite.color;
                 // Panels start transparent and fade in.
@@ -160,8 +160,8 @@ public class ElectricCarRace : MainGameScript
                     Debug.Log(index);
                 goodClickedTarget = target;
 
-                var spriteRendered = target.CurrentChild.GetComponentsInChildren<SpriteRenderer>();
-                foreach (var sprite in spriteRendered)
+                var spriteRenderers = target.CurrentChild.GetComponentsInChildren<SpriteRenderer>();
+                foreach (var sprite in spriteRenderers)
                 {
                     sprite.DOFade(0, 0.5f);
                 }
@@ -204,8 +204,8 @@ public class ElectricCarRace : MainGameScript
         }
         foreach (var carPanel in carPanels)
         {
-            var spriteRendered = carPanel.CurrentChild.GetComponentsInChildren<SpriteRenderer>();
-            foreach (var sprite in spriteRendered)
+            var spriteRenderers = carPanel.CurrentChild.GetComponentsInChildren<SpriteRenderer>();
+            foreach (var sprite in spriteRenderers)
             {
                 sprite.DOFade(0, 0.5f);
             }

@@ -150,11 +150,11 @@ public class EmotionsGame : MainGameScript
             foreach (var item in emotions)
             {
                 // The true flag also resets grey effects on inactive children.
-                _2dxFX_GrayScale[] __grays = item.GetComponentsInChildren<_2dxFX_GrayScale>(true);
+                _2dxFX_GrayScale[] grays = item.GetComponentsInChildren<_2dxFX_GrayScale>(true);
 
-                foreach (var item2 in __grays)
+                foreach (var gray in grays)
                 {
-                    item2._EffectAmount = 0;
+                    gray._EffectAmount = 0;
                 }
             }
         }

@@ -160,15 +160,15 @@ public class EnvironmentallyFriendlyImagesGame : MainGameScript
         }
 
         // The int Range excludes its upper bound, so any sequence can get the friendly picture.
-        var rnd = UnityEngine.Random.Range(0, stuffSequences.Length);
-        stuffSequences[rnd].setCurrentChildIndex(friendlyStuffRandomnes.getRandom(false));
+        var friendlySequenceIndex = UnityEngine.Random.Range(0, stuffSequences.Length);
+        stuffSequences[friendlySequenceIndex].setCurrentChildIndex(friendlyStuffRandomnes.getRandom(false));
 
         // Tweens with id "MOVE" are indexed in step with stuffSequences, so there must be at least
         // as many as sequences, in the same order.
         List<Tween> moveTo = DOTween.TweensById("MOVE");
         for (int i = 0; i < stuffSequences.Length; i++)
         {
-            if(i != rnd)
+            if(i != friendlySequenceIndex)
             {
                 // Refills the unfriendly pool when it runs out so later rounds keep drawing.
                 if (!unfriendlyStuffRandomnes.randomRule.hasNumbersLeft()) unfriendlyStuffRandomnes.randomRule.Reset();

@@ -38,8 +38,8 @@ public class M_LetterRaceGame : MainGameScript
         get
         {
             // Scans every RaceCar in the scene, including cars already clicked but still driving.
-            var race = FindObjectsOfType<RaceCar>();
-            foreach(var car in race)
+            var cars = FindObjectsOfType<RaceCar>();
+            foreach(var car in cars)
             {
                 if (car.Letter == "M")
                 {
@@ -56,11 +56,11 @@ public class M_LetterRaceGame : MainGameScript
         {
             // Shuffles the shared array so a different free track is chosen each time.
             ArrayUtils.randomize(ref tracks);
-            foreach (var temp in tracks)
+            foreach (var track in tracks)
             {
-                if (temp.assignedCar == null)
+                if (track.assignedCar == null)
                 {
-                    return temp;
+                    return track;
                 }
             }
             return null;

@@ -68,9 +68,9 @@ public class ProductCorrectSelectionManager : MainGameScript {
 
 		// Attach event system to all items and wait for them to be clicked => react in consequence
 
-		foreach (var items in clickableBowls) {
+		foreach (var bowl in clickableBowls) {
 
-			items.gameObject.AddComponent<MouseEventSystem> ().MouseEvent += ProductCorrectSelectionManager_MouseEvent;
+			bowl.gameObject.AddComponent<MouseEventSystem> ().MouseEvent += ProductCorrectSelectionManager_MouseEvent;
 		}
 
 		// First spawn call

@@ -164,7 +164,7 @@ public class SpoiltStuffGame : MainGameScript {
 				
 				// The next round starts only when the stars effect reports done, which keeps the
 				// round count tied to correct answers.
-				GameObject.Instantiate(this.starsFX , Vector3.zero , Quaternion.identity).ParticleSystemDone += this.SpoiltObjectsGame_ParticleSystemDone;
+				GameObject.Instantiate(this.starsFX , Vector3.zero , Quaternion.identity).ParticleSystemDone += this.SpoiltStuffGame_ParticleSystemDone;
 			}
 			else if (this.selectedStuff[System.Array.IndexOf(this.buttons, target)] == this.spoiltStuffDefinition[test? testIndex: stufRandomnes.randomRule.getLastBlock()].pluralStuff)
 			{
@@ -249,7 +249,7 @@ public class SpoiltStuffGame : MainGameScript {
 		}
 	}
 
-	private void SpoiltObjectsGame_ParticleSystemDone (ParticleSystemEvent target)
+	private void SpoiltStuffGame_ParticleSystemDone (ParticleSystemEvent target)
 	{
 		// asked counts the rounds answered, so toAsk 3 plays three rounds in total.
 		this.asked++;

@@ -70,23 +70,23 @@ public class StuffCountGame : MainGameScript {
 		}
 		
 		// Picks the group that receives table count + 1 items.
-		int goodGroupStuff = Random.Range (0, groups.Length);
+		int goodGroupIndex = Random.Range (0, groups.Length);
 
 		foreach(ClickableStuffGroup g in groups) {
 			g.DoReset ();
 		}
 
-		ClickableStuffGroup goodGSON = groups[goodGroupStuff];
+		ClickableStuffGroup goodGroup = groups[goodGroupIndex];
 		// The wrong group is the first other group; only two groups take part per round.
-		ClickableStuffGroup wrongGSON = groups.Where (x => x.gameObject != groups [goodGroupStuff].gameObject).FirstOrDefault();
+		ClickableStuffGroup wrongGroup = groups.Where (x => x.gameObject != groups [goodGroupIndex].gameObject).FirstOrDefault();
 
 		// E.g. 3 on the table gives the good group 4 items and blocks 4 from the wrong group.
-		goodGSON.Activate (stuffOnTableRandomnes.randomRule.getLastBlock() + 1, -1, stuffElementRandomnes.randomRule.getLastBlock());
-		wrongGSON.Activate(-1, stuffOnTableRandomnes.randomRule.getLastBlock() + 1, stuffElementRandomnes.randomRule.getLastBlock());
+		goodGroup.Activate (stuffOnTableRandomnes.randomRule.getLastBlock() + 1, -1, stuffElementRandomnes.randomRule.getLastBlock());
+		wrongGroup.Activate(-1, stuffOnTableRandomnes.randomRule.getLastBlock() + 1, stuffElementRandomnes.randomRule.getLastBlock());
 
 		// Handlers are removed in DoSpawnRoutine before the next round adds them again.
-		goodGSON.OnClickableStuffClickEvent += GoodStuffGroup_OnClickableStuffClickEvent;
-		wrongGSON.OnClickableStuffClickEvent += GoodStuffGroup_OnClickableStuffClickEvent;
+		goodGroup.OnClickableStuffClickEvent += GoodStuffGroup_OnClickableStuffClickEvent;
+		wrongGroup.OnClickableStuffClickEvent += GoodStuffGroup_OnClickableStuffClickEvent;
 
 		canClick = true;
 		lastTarget = null;

@@ -197,10 +197,10 @@ public class StuffManager : MainGameScript {
 		// event may come from a different sequence.
 		ArrayUtils.randomize (ref clickableStuffs);
 
-		foreach (var stuffs in clickableStuffs) {
+		foreach (var stuff in clickableStuffs) {
 
 			// Staggered delays of 0.1 to 0.25 seconds keep the pieces from leaving in step.
-			stuffs.MoveOut (UnityEngine.Random.Range (0.1f, 0.25f));
+			stuff.MoveOut (UnityEngine.Random.Range (0.1f, 0.25f));
 		}
 	}
 
