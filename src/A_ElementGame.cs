@@ -73,7 +73,7 @@ public class A_ElementGame : MainGameScript {
 			// Kills all tweens so no falling capsule completes after the game ends.
 			DOTween.KillAll ();
 			
-			die (1);
+			die (ExitVal.Win);
 
 			return;
 		}
@@ -139,7 +139,7 @@ public class A_ElementGame : MainGameScript {
 
             if (lifeHud != null && lifeHud.decreaseLifes() <= 0) {
                 Debug.Log("END GAME BAD!");
-                die(0);
+                die(ExitVal.Lose);
                 return;
             }
 

@@ -51,12 +51,12 @@ public class AnatomyGame : MainGameScript {
 
 	#region METHODS
 	/// <summary>
-	/// Past the last level the game ends as a win (die(1)) instead of indexing out of range.
+	/// Past the last level the game ends as a win (die(ExitVal.Win)) instead of indexing out of range.
 	/// </summary>
 	private void ShowLevel(){
 		if (currentLevelIndex >= levels.Length){
             Debug.Log("end game good!");
-            die(1);
+            die(ExitVal.Win);
             return;
 		}
 
@@ -82,7 +82,7 @@ public class AnatomyGame : MainGameScript {
 		if (!good) {
             if (lifeHud && lifeHud.decreaseLifes() <= 0) {
                 Debug.Log("end game bad!");
-                die(0);
+                die(ExitVal.Lose);
                 return;
             }
             badClip.Play ();

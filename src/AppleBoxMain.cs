@@ -93,7 +93,7 @@ public class AppleBoxMain : MainGameScript {
                     this.asked++;
                     if (this.asked >= this.toAsk) {
                         Debug.Log("END GAME GOOD!");
-                        die(1);
+                        die(ExitVal.Win);
                     }
                     else {
                         this.appleBox.MoveBox(Vector3.right, true);
@@ -108,7 +108,7 @@ public class AppleBoxMain : MainGameScript {
                     if (this.lifeHud != null) {
                         if (this.lifeHud.decreaseLifes() <= 0) {
                             Debug.Log("END GAME BAD!");
-                            die(0);
+                            die(ExitVal.Lose);
                             return;
                         }
                     }

@@ -127,7 +127,7 @@ public class BalanceSpawner : MainGameScript
             if (lifeHud != null && lifeHud.decreaseLifes() <= 0)
             {
                 Debug.Log("END GAME BAD!");
-                die (0);
+                die (ExitVal.Lose);
                 return;
             }
 
@@ -153,7 +153,7 @@ public class BalanceSpawner : MainGameScript
         if (asked >= toAsk)
         {
             Debug.Log("END GAME GOOD!");
-            die(1);
+            die(ExitVal.Win);
             yield break;
         }
 

@@ -221,7 +221,7 @@ public class ColorCombination : MainGameScript
             if (lifeHud != null && lifeHud.decreaseLifes() <= 0)
             {
                 Debug.Log("END GAME BAD!");
-                die(0);
+                die(ExitVal.Lose);
                 return;
             }
 
@@ -254,7 +254,7 @@ public class ColorCombination : MainGameScript
         if (asked >= toAsk)
         {
             Debug.Log("END GAME GOOD!");
-            die (1);
+            die (ExitVal.Win);
             yield break;
         }
         SpawnRandomCombination();

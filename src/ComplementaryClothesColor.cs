@@ -89,7 +89,7 @@ public class ComplementaryClothesColorGame : MainGameScript {
 		if(this.asked >= this.toAsk)
 		{
 			Debug.Log("END GAME GOOD!");
-			this.die(1);
+			this.die(ExitVal.Win);
 			return;
 		}
 
@@ -189,7 +189,7 @@ public class ComplementaryClothesColorGame : MainGameScript {
 				if (this.lifeHud != null && this.lifeHud.decreaseLifes() <= 0)
 				{
 					Debug.Log("END GAME BAD!");
-					this.die(0);
+					this.die(ExitVal.Lose);
 					return;
 				}
 				else

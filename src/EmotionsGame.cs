@@ -91,7 +91,7 @@ public class EmotionsGame : MainGameScript
                 {
                     Debug.Log("END GAME BAD!");
 
-                    die(0);
+                    die(ExitVal.Lose);
                 }
                 else
                 {
@@ -134,7 +134,7 @@ public class EmotionsGame : MainGameScript
         {
             Debug.Log("END GAME GOOD!");
 
-            die(1);
+            die(ExitVal.Win);
             return;
         }
         else

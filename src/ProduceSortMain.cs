@@ -82,7 +82,7 @@ public class ProduceSortMain : MainGameScript {
                 return;
             }
             Debug.Log("END GAME GOOD!");
-            die(1);
+            die(ExitVal.Win);
         }
         else {
             Debug.Log("Spawn new produce!");
@@ -136,7 +136,7 @@ public class ProduceSortMain : MainGameScript {
                             return;
                         }
                         Debug.Log("END GAME BAD!");
-                        die(0);
+                        die(ExitVal.Lose);
                         return;
                     }
                 }

@@ -173,7 +173,7 @@ public class ProductCorrectSelectionManager : MainGameScript {
 			}
 
 			// Send bad signal to object
-			die (0);
+			die (ExitVal.Lose);
 		}
 
 		sManager.Play (badFXSoundclip);
@@ -209,7 +209,7 @@ public class ProductCorrectSelectionManager : MainGameScript {
 			}
 			
 			// Send good signal to object
-			die (1);
+			die (ExitVal.Win);
 
 			return;
 		}

@@ -104,7 +104,7 @@ public class SequenceSpawner : MainGameScript {
 
 			Debug.Log ("END GAME!");
 
-			die (1);
+			die (ExitVal.Win);
 
 			return;
 		}
@@ -212,7 +212,7 @@ public class SequenceSpawner : MainGameScript {
 					
 					Debug.Log ("END GAME BAD!");
 					
-					die (0);
+					die (ExitVal.Lose);
 					
 					return;
 				}

@@ -180,7 +180,7 @@ public class SpoiltStuffGame : MainGameScript {
 				if (this.lifeHud != null && this.lifeHud.decreaseLifes() <= 0)
 				{
 					Debug.Log("END GAME BAD!");
-					this.die(0);
+					this.die(ExitVal.Lose);
 					return;
 				}else
 					this.badFXSoundClip.Play();
@@ -237,7 +237,7 @@ public class SpoiltStuffGame : MainGameScript {
 				if (this.lifeHud != null && this.lifeHud.decreaseLifes() <= 0)
 				{
 					Debug.Log("END GAME BAD!");
-					this.die(0);
+					this.die(ExitVal.Lose);
 					return;
 				}else
 					this.badFXSoundClip.Play();
@@ -256,7 +256,7 @@ public class SpoiltStuffGame : MainGameScript {
 		if(this.asked >= this.toAsk)
 		{
 			Debug.Log("END");
-			this.die(1);
+			this.die(ExitVal.Win);
 			return;
 		}
 		this.SpawnStuff();

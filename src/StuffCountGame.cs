@@ -114,7 +114,7 @@ public class StuffCountGame : MainGameScript {
 
             if (lifeHud != null && lifeHud.decreaseLifes() <= 0) {
                 Debug.Log("End game bad!");
-                die(0);
+                die(ExitVal.Lose);
                 return;
             }
 
@@ -144,7 +144,7 @@ public class StuffCountGame : MainGameScript {
 
         if (asked >= toAsk){
 			Debug.Log("END GAME GOOD!");
-            die(1);
+            die(ExitVal.Win);
             yield break;
 		}
 			

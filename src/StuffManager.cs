@@ -128,7 +128,7 @@ public class StuffManager : MainGameScript {
 
 			Debug.Log ("END GAME BAD!");
 
-			die (0);
+			die (ExitVal.Lose);
 		}
 	}
 
@@ -219,7 +219,7 @@ public class StuffManager : MainGameScript {
 
 			Debug.Log ("END GAME GOOD!");
 
-			die (1);
+			die (ExitVal.Win);
 
 			yield break;
 		}

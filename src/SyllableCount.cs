@@ -89,7 +89,7 @@ public class SyllableCount : MainGameScript
         if (step >= codeCountSequence.Length)
         {
             Debug.Log("GAME DONE!");
-            die(1);
+            die(ExitVal.Win);
             return;
         }
 
@@ -163,7 +163,7 @@ public class SyllableCount : MainGameScript
                 if (lifeHud != null && lifeHud.decreaseLifes() <= 0)
                 {
                     Debug.Log("END GAME BAD!");
-                    die(0);
+                    die(ExitVal.Lose);
                     return;
                 }
 

@@ -229,7 +229,7 @@ public class TableShapesGame : MainGameScript
         if (roundsDone >= rounds)
         {
             Debug.Log("Game done!");
-            die(1);
+            die(ExitVal.Win);
             yield break;
         }
 
@@ -266,7 +266,7 @@ public class TableShapesGame : MainGameScript
                 Debug.Log("END GAME BAD!");
                 // Stops voice and round coroutines so no new round spawns after the game ends.
                 StopAllCoroutines();
-                die(0);
+                die(ExitVal.Lose);
                 return;
             }
 

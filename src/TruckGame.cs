@@ -1,6 +1,7 @@
 using DG.Tweening;
 using EduUtils;
 using EduUtils.Events;
+using EduUtils.GameUtil;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -46,7 +47,7 @@ public class TruckGame : MonoBehaviour {
 
     private void GameDone()
     {
-        tQuestion.die(1);
+        tQuestion.die(ExitVal.Win);
     }
 
     /// <summary>

@@ -90,7 +90,7 @@ public class TruckQuestion : MainGameScript
                     Debug.Log("END GAME BAD!");
                     // On the last life the game ends here and QuestionAnswered is never raised for
                     // this tap.
-                    die(0);
+                    die(ExitVal.Lose);
                     return;
                 }
 

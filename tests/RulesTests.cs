@@ -134,7 +134,7 @@ public class LibraryTests : GameTest
         Assert.Equal(new[] { 2, 1, 0, 0 }, Enumerable.Range(0, 4).Select(_ => hud.decreaseLifes()));
         var game = Kit.Obj("game").AddComponent<MainGameScript>();
         game.die(ExitVal.Win);
-        game.die(0);
+        game.die(ExitVal.Lose);
         Assert.True(game.gameIsDead);
         Assert.Single(host.Lines, line => line.StartsWith("Game over"));
         Assert.True(Over("Win"));

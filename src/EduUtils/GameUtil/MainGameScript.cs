@@ -2,9 +2,6 @@ using UnityEngine;
 
 namespace EduUtils.GameUtil
 {
-	/// <summary>
-	/// Lose is 0 and Win is 1, so die(0) and die(1) read the same as die(ExitVal.Lose) and die(ExitVal.Win).
-	/// </summary>
 	public enum ExitVal
 	{
 		Lose = 0,
@@ -17,11 +14,6 @@ namespace EduUtils.GameUtil
 	public class MainGameScript : MonoBehaviour
 	{
 		public bool gameIsDead { get; private set; }
-
-		public void die(int exitValue)
-		{
-			die((ExitVal)exitValue);
-		}
 
 		public void die(ExitVal exitValue)
 		{
