@@ -71,7 +71,7 @@ public class AppleBoxMain : MainGameScript {
     /// Eveneimentul dupa ce cutia ajunge la mijlolc
     /// </summary>
     private void BoxCentered () {
-        this.sManager.CleanUp(); ;
+        this.sManager.CleanUp();
         canClick = true;
     }
 

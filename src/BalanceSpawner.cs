@@ -105,7 +105,7 @@ public class BalanceSpawner : MainGameScript
                 select x).FirstOrDefault();
             if (oldBalance != null)
                 Destroy(oldBalance.gameObject);
-        });;
+        });
     }
 
     private void SpawnedBalance_OnPlateClickEvent(bool correct, Balance target, GameObject clickedSide)

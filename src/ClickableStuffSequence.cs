@@ -57,7 +57,7 @@ public class ClickableStuffSequence : ObjectSequence {
         if (type == MouseEventType.CLICK) {
             if(canClick) {
                 // A click counts as correct only when the inner sequence shows its first child.
-                this.OnStuffClickEvent?.Invoke(this.CurrentStuffSequence.CurrentChildIndex == 0 ? true : false, this);
+                this.OnStuffClickEvent?.Invoke(this.CurrentStuffSequence.CurrentChildIndex == 0, this);
             }
         }
         if (type == MouseEventType.ENTER && canClick) {

@@ -126,7 +126,7 @@ public class SequenceSpawner : MainGameScript {
 
 		foreach (var element in elements) {
 			
-			element.gameObject.AddComponent<SequenceMouseEvent> ().MouseEvent += SequenceSpawner_MouseEvent; ;
+			element.gameObject.AddComponent<SequenceMouseEvent> ().MouseEvent += SequenceSpawner_MouseEvent;
 		}
 		
 		// Set up which is the right and wrong gameobject:
